@@ -9,7 +9,7 @@ using static Scenes;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each job of the game, played through the scenes that example/ builds.
-public class JobTests
+public class JobTests : IDisposable
 {
     readonly string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
     static readonly string[] sprites = { "rock", "paper", "scissor" };
@@ -18,6 +18,8 @@ public class JobTests
     {
         Boot(prefs);
     }
+
+    public void Dispose() => File.Delete(prefs);
 
     static void Frames(int seconds)
     {
