@@ -27,7 +27,7 @@ public class AudioManager : MonoBehaviour
             DontDestroyOnLoad(bgmAudioSource);
             DontDestroyOnLoad(sfxbutton);
            // Music starts here with whatever clip the AudioSource already holds; Start assigns
-           // bgmClip afterwards.
+           // bgmClip afterwards and plays it again.
            PlayBGM();
         }
     }
@@ -35,6 +35,10 @@ public class AudioManager : MonoBehaviour
     {
         bgmAudioSource.clip = bgmClip;
         bgmAudioSource.loop = true;
+        if (isPlaying)
+        {
+            PlayBGM();
+        }
 
         // Load mute state from PlayerPrefs
         if (PlayerPrefs.HasKey("is_muted"))

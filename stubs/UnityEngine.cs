@@ -81,7 +81,9 @@ namespace UnityEngine
 
     public class AudioSource : Component
     {
-        public AudioClip clip;
+        AudioClip sound;
+        // A new clip stops the source.
+        public AudioClip clip { get => sound; set { sound = value; Stop(); } }
         public bool loop;
         public float volume = 1f;
         public bool isPlaying { get; private set; }
