@@ -14,7 +14,7 @@ public class MainMenu : MonoBehaviour
     {
         audioManager = AudioManager.instance;
         // Reads the saved mute state so the toggle matches it when the menu opens.
-        muteToggle.isOn = audioManager.IsMuted();
+        muteToggle.isOn = PlayerPrefs.GetInt("is_muted") == 1;
     }
 
     public void StartGame()
