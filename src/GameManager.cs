@@ -177,7 +177,7 @@ public class GameManager : MonoBehaviour
                  //Menentukan suara damage
                 sfxDamage.clip = damageclip2;
                 sfxDamage.Play();
-                EnemyHPBar.fillAmount = (float)aiHP / 100f; //update tampilan health bar
+                EnemyHPBar.fillAmount = aiHP / 100f; //update tampilan health bar
             }
             else // Jika player kalah
             {
@@ -185,7 +185,7 @@ public class GameManager : MonoBehaviour
                 //Menentukan suara damage
                 sfxDamage.clip = damageclip1;
                 sfxDamage.Play();
-                PlayerHPBar.fillAmount = (float)playerHP  / 100f; //update tampilan health bar
+                PlayerHPBar.fillAmount = playerHP / 100f; //update tampilan health bar
             }
 
             // HP only drops on the losing side, so at most one check can be true in a given round.
