@@ -144,11 +144,11 @@ public class GameManager : MonoBehaviour
                 break;
             case Suit.Paper:
                 // Mengubah teks pilihan komputer menjadi kertas
-                playObj.transform.Find("Enemy").GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("Enemy/paper"); Debug.Log("Musuh memilih kertas");
+                playObj.transform.Find("Enemy").GetComponent<Image>().sprite = Resources.Load<Sprite>("Enemy/paper"); Debug.Log("Musuh memilih kertas");
                 break;
             case Suit.Scissors:
                 // Mengubah teks pilihan komputer menjadi gunting
-                playObj.transform.Find("Enemy").GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("Enemy/scissor"); Debug.Log("Musuh memilih gunting");
+                playObj.transform.Find("Enemy").GetComponent<Image>().sprite = Resources.Load<Sprite>("Enemy/scissor"); Debug.Log("Musuh memilih gunting");
                 break;
         }
     }
