@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using TMPro; // Add this line to include the TMPro namespace
+using TMPro;
 using UnityEngine.SceneManagement;
 
 /// <summary>
